@@ -97,8 +97,10 @@ namespace Tests
                 await Search(form, "sepatu");
                 Assert.Equal(new[] { "081234567890", "+6285711223344", "" }, form.Result.Datas.Select(l => l.Phone));
                 form.Session.Settings.IsSaveOnlyHasPhone = true;
-                await Search(form, "SEPATU");
-                Assert.Equal(new[] { 3, 2, 1 }, new[] { form.Session.JmlInsert, form.Session.JmlUpdate, form.Session.JmlIgnored });
+                await Search(form, "sepatu");
+                form.Session.Settings.FilterPhoneInitial = "08";
+                await Search(form, "sepatu");
+                Assert.Equal(new[] { 3, 3, 3 }, new[] { form.Session.JmlInsert, form.Session.JmlUpdate, form.Session.JmlIgnored });
                 string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "leads.xlsx");
                 form.ExportToExcel(file);
                 Assert.Equal(form.Result.Datas.Select(l => l.Name), MiniExcel.Query<Lead>(file).Select(l => l.Name));
