@@ -14,7 +14,7 @@ namespace Obsalin
         internal Label Waiting = new Label { Text = "Loading...", AutoSize = true, Visible = false };
         internal Timer TimerWaiting = new Timer { Interval = 30000 }, timerSaveSetting = new Timer { Interval = 10000 }, timerSaveToDb = new Timer { Interval = 30000 };
         internal Browser Browser = new Browser { Dock = DockStyle.Bottom, Height = 150 };
-        internal ResultGrid Result = new ResultGrid { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false };
+        internal ResultGrid Result = new ResultGrid { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill };
 
         void InitializeComponent()
         {
