@@ -155,7 +155,7 @@ namespace Obsalin
 
         void SetRunningState()
         {
-            // Controls are locked before the detail fetch starts so settings cannot change
+            // Controls are locked before a run or the detail fetch starts so settings cannot change
             // mid-run; ResetToIdleState re-enables them.
             Category.Enabled = LimitResults.Enabled = SaveToList.Enabled = BtnOtherOptions.Enabled = BtnActions.Enabled = false;
             Progres.Visible = true;
@@ -217,9 +217,14 @@ namespace Obsalin
             Progres.Value = Progres.Value + 1;
         }
 
+        static LiteDatabase OpenDb()
+        {
+            return new LiteDatabase(FileBeside("Leads.db"));
+        }
+
         void LoadLists()
         {
-            using (LiteDatabase db = new LiteDatabase(FileBeside("Leads.db")))
+            using (LiteDatabase db = OpenDb())
             {
                 SaveToList.Items.Clear();
                 SaveToList.Items.AddRange(db.GetCollection("lists").FindAll().Select(list => (object)list["_id"].AsString).ToArray());
@@ -234,7 +239,7 @@ namespace Obsalin
                 MessageBox.Show(this, "Type the name of the new list.", Text);
                 return;
             }
-            using (LiteDatabase db = new LiteDatabase(FileBeside("Leads.db")))
+            using (LiteDatabase db = OpenDb())
                 db.GetCollection("lists").Upsert(new BsonDocument { ["_id"] = name });
             LoadLists();
             SaveToList.SelectedItem = name;
@@ -248,7 +253,7 @@ namespace Obsalin
                 Session.Logs.Add(new Log { Time = DateTime.Now, Message = "No list chosen: leads are not saved" });
                 return;
             }
-            using (LiteDatabase db = new LiteDatabase(FileBeside("Leads.db")))
+            using (LiteDatabase db = OpenDb())
             {
                 ILiteCollection<BsonDocument> leads = db.GetCollection("leads");
                 foreach (Lead lead in Result.Datas.Where(l => !l.IsSaved))
