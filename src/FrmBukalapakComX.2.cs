@@ -207,7 +207,7 @@ namespace Obsalin
             timerSaveSetting.Enabled = timerSaveToDb.Enabled = false;
 
             // The session is stamped and saved on every return to idle.
-            Session.LastUpdate = DateTime.Now;
+            Session.LastUpdate = DateTime.UtcNow;
             SaveToDb();
             SaveSession(false);
         }
