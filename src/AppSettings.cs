@@ -1,5 +1,3 @@
-using System;
-
 namespace Obsalin
 {
     public class AppSettings
@@ -9,8 +7,8 @@ namespace Obsalin
             Username = "";
             Password = "";
             this.PhoneFormat = "";
-            this.FilterPhoneInitial = "" + String.Empty;
-            this.IsSaveOnlyHasPhone = "0" == "1";
+            this.FilterPhoneInitial = "";
+            this.IsSaveOnlyHasPhone = false;
             this.IntervalListMin = 1;
             this.IntervalListMax = 5;
             this.IntervalNextPageMin = 1;
